@@ -25,7 +25,7 @@ namespace EAS.SOA
     {
       try
       {
-        Application.ThreadException += new ThreadExceptionEventHandler(Initialize);
+        System.Windows.Forms.Application.ThreadException += new ThreadExceptionEventHandler(Initialize);
       }
       catch
       { }
@@ -41,7 +41,7 @@ namespace EAS.SOA
       try
       {
           bootstrap.Stop();
-          Application.ThreadException-=new ThreadExceptionEventHandler(Initialize);
+          System.Windows.Forms.Application.ThreadException-=new ThreadExceptionEventHandler(Initialize);
       }
       catch (Exception ex)
       {
