@@ -15,7 +15,11 @@ namespace EAS.SOA
 
     public MainServiceInstaller()
     {
-      InitializeComponent();
+      string instanceName = SharedState.GetInstance().GetName();
+      if (string.IsNullOrEmpty(instanceName))
+        InitializeComponent();
+      else
+        InitializeComponent(instanceName);
     }
 
     private void InitializeComponent(string instanceName)

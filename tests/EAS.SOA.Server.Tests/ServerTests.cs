@@ -1,8 +1,11 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
+using System.ServiceProcess;
 using System.Threading;
 using System.Threading.Tasks;
 using EAS.Sessions;
+using LazySingletons;
 using ServiceApp;
 using Xunit;
 
@@ -56,6 +59,18 @@ namespace EAS.SOA.Server.Tests
         public void UninstallCommandNeitherFailsNorPrintsTheUsage()
         {
             Assert.Equal("", Run("/u name=beta"));
+        }
+
+        [Fact]
+        public void InstallerIsNamedAfterTheInstance()
+        {
+            typeof(ServiceApplication).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "-i", "name=alpha" } });
+            ServiceInstaller named = new MainServiceInstaller().Installers.OfType<ServiceInstaller>().Single();
+            Assert.Equal("EAS.SOA.Server_ALPHA", named.ServiceName);
+            Assert.Equal("EAS SOA Server (ALPHA)", named.DisplayName);
+
+            SharedState.GetInstance().SetName(null);
+            Assert.Equal("EAS.SOA.Server", new MainServiceInstaller().Installers.OfType<ServiceInstaller>().Single().ServiceName);
         }
 
         [Fact]
