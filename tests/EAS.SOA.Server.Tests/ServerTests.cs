@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.ServiceProcess;
 using System.Threading;
@@ -71,6 +72,44 @@ namespace EAS.SOA.Server.Tests
 
             SharedState.GetInstance().SetName(null);
             Assert.Equal("EAS.SOA.Server", new MainServiceInstaller().Installers.OfType<ServiceInstaller>().Single().ServiceName);
+        }
+
+        private static bool CatchesSigterm(int pid)
+        {
+            string caught = File.ReadAllLines("/proc/" + pid + "/status").First(l => l.StartsWith("SigCgt:"));
+            return (Convert.ToUInt64(caught.Substring(7).Trim(), 16) & 0x4000) != 0;
+        }
+
+        [Fact]
+        public void ServiceRunsUnderMonoServiceUntilSigterm()
+        {
+            string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".lock");
+            using (Process process = Start("mono-service", "--no-daemon -l:" + lockFile + " \"" + Exe + "\""))
+            {
+                try
+                {
+                    Task<string> line = process.StandardOutput.ReadLineAsync();
+                    Assert.True(line.Wait(30000));
+                    Assert.Equal("Info: Starting SOA server...", line.Result);
+                    // mono-service catches SIGTERM only once OnStart has returned
+                    for (int i = 0; i < 300 && !CatchesSigterm(process.Id); i++)
+                    {
+                        Thread.Sleep(100);
+                    }
+                    Process.Start("kill", "-TERM " + process.Id).WaitForExit();
+                    Task<string> rest = process.StandardOutput.ReadToEndAsync();
+                    Assert.True(rest.Wait(30000));
+                    Assert.Contains("Info: SOA engine stopped", rest.Result);
+                    Assert.True(process.WaitForExit(30000));
+                }
+                finally
+                {
+                    if (!process.HasExited)
+                    {
+                        process.Kill();
+                    }
+                }
+            }
         }
 
         [Fact]
