@@ -16,19 +16,22 @@ namespace EAS.SOA.Server.Tests
     {
         private static readonly string Exe = new Uri(typeof(ServiceApplication).Assembly.CodeBase).LocalPath;
 
-        private static Process Start(string file, string arguments)
+        private static Process Start(string file, string arguments, bool trace)
         {
             ProcessStartInfo info = new ProcessStartInfo(file, arguments);
             info.UseShellExecute = false;
             info.RedirectStandardInput = true;
             info.RedirectStandardOutput = true;
-            info.EnvironmentVariables["MONO_TRACE_LISTENER"] = "Console.Out";
+            if (trace)
+            {
+                info.EnvironmentVariables["MONO_TRACE_LISTENER"] = "Console.Out";
+            }
             return Process.Start(info);
         }
 
-        private static string Run(string arguments)
+        private static string Run(string arguments, bool trace)
         {
-            using (Process process = Start("mono", "\"" + Exe + "\" " + arguments))
+            using (Process process = Start("mono", "\"" + Exe + "\" " + arguments, trace))
             {
                 process.StandardInput.Write("x\n");
                 process.StandardInput.Close();
@@ -42,7 +45,7 @@ namespace EAS.SOA.Server.Tests
         [Fact]
         public void ConsoleCommandRunsTheServerUntilAKey()
         {
-            string output = Run("-c");
+            string output = Run("-c", false);
             Assert.Contains("Info: Starting SOA server...", output);
             Assert.Contains("Info: SOA server started on x86", output);
         }
@@ -50,7 +53,7 @@ namespace EAS.SOA.Server.Tests
         [Fact]
         public void UnknownCommandPrintsTheUsage()
         {
-            string[] lines = Run("-x").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = Run("-x", false).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(6, lines.Length);
             Assert.StartsWith("Usage:", lines[0]);
             Assert.Contains("-c, /c", lines[1]);
@@ -59,7 +62,7 @@ namespace EAS.SOA.Server.Tests
         [Fact]
         public void UninstallCommandNeitherFailsNorPrintsTheUsage()
         {
-            Assert.Equal("", Run("/u name=beta"));
+            Assert.Equal("", Run("/u name=beta", true));
         }
 
         [Fact]
@@ -84,7 +87,7 @@ namespace EAS.SOA.Server.Tests
         public void ServiceRunsUnderMonoServiceUntilSigterm()
         {
             string lockFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".lock");
-            using (Process process = Start("mono-service", "--no-daemon -l:" + lockFile + " \"" + Exe + "\""))
+            using (Process process = Start("mono-service", "--no-daemon -l:" + lockFile + " \"" + Exe + "\"", true))
             {
                 try
                 {
