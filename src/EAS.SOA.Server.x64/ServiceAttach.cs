@@ -83,26 +83,23 @@ namespace ServiceApp
             get
             {
                 long current = Thread.CurrentThread.ManagedThreadId;
-                if (!sessions.ContainsKey(current))
+                bool lockTaken = false;
+                try
                 {
-                    bool lockTaken = false;
-                    try
+                    Monitor.Enter(this, ref lockTaken);
+                    if (!sessions.ContainsKey(current))
                     {
-                        Monitor.Enter(this, ref lockTaken);
-                        if (!sessions.ContainsKey(current))
-                        {
-                            sessions.Add(current, new SessionStore.SessionRecord());
-                        }
+                        sessions.Add(current, new SessionStore.SessionRecord());
                     }
-                    finally
+                    return sessions[current];
+                }
+                finally
+                {
+                    if (lockTaken)
                     {
-                        if (lockTaken)
-                        {
-                            Monitor.Exit(this);
-                        }
+                        Monitor.Exit(this);
                     }
                 }
-                return sessions[current];
             }
         }
 

@@ -25,7 +25,7 @@ namespace DelegateBinding
             {
                 FieldInfo _method = _fields[file_index];
                 MethodInfo methodInfo = (MethodInfo)CurrentModule.ResolveMethod(_method.MetadataToken + 0x06000000);
-                _method.SetValue(null, Delegate.CreateDelegate(_type, methodInfo));
+                _method.SetValue(null, Delegate.CreateDelegate(_method.FieldType, methodInfo));
             }
         }
     }

@@ -128,5 +128,38 @@ namespace EAS.SOA.Server.Tests
             Assert.NotNull(other);
             Assert.NotSame(session, other);
         }
+
+        [Fact]
+        public void ThreadsAskingAtOnceEachGetTheirSession()
+        {
+            ServiceApplication application = null;
+            int failures = 0;
+            Barrier barrier = new Barrier(16, b => application = new ServiceApplication());
+            Thread[] threads = new Thread[16];
+            for (int i = 0; i < threads.Length; i++)
+            {
+                threads[i] = new Thread(() =>
+                {
+                    for (int round = 0; round < 5000; round++)
+                    {
+                        barrier.SignalAndWait();
+                        try
+                        {
+                            Assert.Same(application.Session, application.Session);
+                        }
+                        catch (Exception)
+                        {
+                            Interlocked.Increment(ref failures);
+                        }
+                    }
+                });
+                threads[i].Start();
+            }
+            foreach (Thread thread in threads)
+            {
+                thread.Join();
+            }
+            Assert.Equal(0, failures);
+        }
     }
 }
