@@ -13,13 +13,13 @@ namespace ServiceApp
 {
     internal partial class ServiceApplication : EAS.Application
     {
-        private SessionStore2.Session sessions;
+        private SessionStore.SessionTable sessions;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ServiceApplication()
         {
             RegisterApplication(this);
-            sessions = new SessionStore2.Session();
+            sessions = new SessionStore.SessionTable();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace SessionStore
+{
+    internal class SessionTable : Dictionary<long, EAS.Sessions.ISession>
+    {
+    }
+}

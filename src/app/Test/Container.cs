@@ -1,8 +1,0 @@
-using System.Collections.Generic;
-
-namespace SessionStore2
-{
-    internal class Session : Dictionary<long, EAS.Sessions.ISession>
-    {
-    }
-}
