@@ -36,7 +36,7 @@ namespace ServiceApp
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RegisterLogger()
         {
-            IContainer c = (IContainer)EAS.Context.ContextHelper.GetContext().Container;
+            IContainer c = EAS.Context.ContextHelper.GetContext().Container;
             string name = "Logger";
             if (c.ComponentInfos.ContainsKey(name))
             {
@@ -46,7 +46,7 @@ namespace ServiceApp
             {
                 c.RemoveComponent(name);
             }
-            c.AddComponent(name, typeof(ILogger), Type.GetTypeFromHandle(typeof(ConsoleLogger).TypeHandle), LifestyleType.Singleton);
+            c.AddComponent(name, typeof(ILogger), typeof(ConsoleLogger), LifestyleType.Singleton);
             new EAS.SOA.MainService().Start();
         }
 
@@ -73,7 +73,7 @@ namespace ServiceApp
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return (IContainer)Context.Container;
+                return Context.Container;
             }
         }
 
@@ -83,22 +83,13 @@ namespace ServiceApp
             get
             {
                 long current = Thread.CurrentThread.ManagedThreadId;
-                bool lockTaken = false;
-                try
+                lock (this)
                 {
-                    Monitor.Enter(this, ref lockTaken);
                     if (!sessions.ContainsKey(current))
                     {
                         sessions.Add(current, new SessionStore.SessionRecord());
                     }
                     return sessions[current];
-                }
-                finally
-                {
-                    if (lockTaken)
-                    {
-                        Monitor.Exit(this);
-                    }
                 }
             }
         }
