@@ -20,8 +20,8 @@ namespace ServiceInstallerHost
                 {
                     try
                     {
-                        string mode = args[1].ToLower();
-                        SharedState.GetInstance().SetName(mode.Split(new char[] { '=' })[1].ToUpper());
+                        string nameArgument = args[1].ToLower();
+                        SharedState.GetInstance().SetName(nameArgument.Split(new char[] { '=' })[1].ToUpper());
                     }
                     catch
                     {
