@@ -25,7 +25,7 @@ namespace EAS.SOA
     {
       try
       {
-        System.Windows.Forms.Application.ThreadException += new ThreadExceptionEventHandler(Initialize);
+        System.Windows.Forms.Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
       }
       catch
       { }
@@ -41,7 +41,7 @@ namespace EAS.SOA
       try
       {
           bootstrap.Stop();
-          System.Windows.Forms.Application.ThreadException-=new ThreadExceptionEventHandler(Initialize);
+          System.Windows.Forms.Application.ThreadException-=new ThreadExceptionEventHandler(Application_ThreadException);
       }
       catch (Exception ex)
       {
@@ -55,12 +55,12 @@ namespace EAS.SOA
         OnStart(new string[0]);
     }
 
-    void Initialize(object sender, ThreadExceptionEventArgs t)
+    void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
     {
       try
       {
         Logger.Error("Message box dialog");
-        Exception ex = t.Exception;
+        Exception ex = e.Exception;
         if (ex != null)
           Logger.Error(ex);
       }
